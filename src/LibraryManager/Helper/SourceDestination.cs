@@ -1,0 +1,8 @@
+namespace LibraryManager.Helper
+{
+    public class SourceDestination 
+    {
+        public string SourcePath;
+        public string DestinationPath;
+    }
+}
