@@ -72,7 +72,6 @@ namespace LibraryManager.Tests
             List<string> files = new LibraryHelper(extraction).GetFilesList().Select(f => f.Substring(plugIn.Length)).OrderBy(f => f).ToList();
 
             Assert.Equal(Files(plugIn), files);
-            Assert.Equal(4, files.Count);
         }
 
         [Fact]

@@ -36,7 +36,6 @@ namespace LibraryManager.Helper
             {
                 File.WriteAllText(fullFilePath, string.Join(delimiter, dataRows), System.Text.Encoding.Default);
                 LogManager.BaseLog.Log.Info($"File saved: {fullFilePath}");
-                UpdateFilePath(fullFilePath);
 
                 return true;
             }
