@@ -91,7 +91,7 @@ namespace LibraryManager.Tests
         }
 
         [Fact]
-        public void FileInstallation_FailsWithoutTargetsOrInstalledRevit()
+        public void FileInstallation_FailsWithoutTargetsInstalledRevitOrRecord()
         {
             string errorMsg;
             Assert.False(Install("[]").FileInstallation(out errorMsg));
@@ -99,6 +99,9 @@ namespace LibraryManager.Tests
 
             Assert.False(Install().FileInstallation(out errorMsg));
             Assert.Equal("Source and Destination path target is empty.", errorMsg);
+
+            Directory.CreateDirectory(Path.Combine(extraction, "FileInstalled.txt"));
+            Assert.False(Install(TwoTargets, "2020").FileInstallation(out errorMsg));
         }
 
         [Fact]
@@ -143,10 +146,12 @@ namespace LibraryManager.Tests
 
             Assert.Empty(fileManager.CopyContent(plugIn, out errorMsg));
             Assert.Equal("The files path and the destination are the same.", errorMsg);
+
+            Assert.False(fileManager.CopyContent(Path.Combine(plugIn, "2020", "Plugin.addin"), true, "*", true, out errorMsg));
         }
 
         [Fact]
-        public void GetDestinationPath_KeepsExistingVersionFoldersOfTheNamedProgram()
+        public void DestinationPaths_KeepExistingVersionFoldersOfTheNamedProgram_MatchVersionFolderByName()
         {
             List<ProgramTarget> targets = new List<ProgramTarget>
             {
@@ -161,10 +166,16 @@ namespace LibraryManager.Tests
 
             Assert.Equal(new[] { Path.Combine(revit, "2020") }, fileManager.GetDestinationPath(targets, revit));
             Assert.Empty(fileManager.GetDestinationPath(targets, other));
+
+            string setup = Path.Combine(root, "Setup2021");
+            Directory.Move(extraction, setup);
+            Directory.CreateDirectory(Path.Combine(revit, "2021"));
+            Assert.Equal(new[] { Path.Combine(setup, "PlugIn", "2020") + ">" + Path.Combine(revit, "2020"), Path.Combine(setup, "PlugIn", "2021") + ">" + Path.Combine(revit, "2021") },
+                new FileManager(setup).GetSourceDestinationPath(targets, revit).Select(p => p.SourcePath + ">" + p.DestinationPath).OrderBy(p => p));
         }
 
         [Fact]
-        public void FileHelperCopy_CopiesIntoFolder_RefusesSameFolderEmptyPathAndExistingFile()
+        public void FileHelperCopy_CopiesIntoFolder_RefusesSameFolderEmptyPathExistingFileAndUncreatableFolder()
         {
             string source = Path.Combine(plugIn, "2020", "Plugin.addin");
             string folder = Path.Combine(root, "Copy");
@@ -181,6 +192,8 @@ namespace LibraryManager.Tests
             Assert.Equal("The path is null or empty.", errorMsg);
 
             Assert.False(fileHelper.Copy(folder, false, out errorMsg));
+
+            Assert.False(fileHelper.Copy(Path.Combine(source, "Sub"), true, out errorMsg));
         }
     }
 }

@@ -133,7 +133,6 @@ namespace LibraryManager.Helper
                 }
                 else
                 {
-                    pathFilesCreated = true;
                     foreach (string path in subFolders)
                     {
                         string[] pathParts = SplitPath(path, sourcePath, out errorMsg);
@@ -160,6 +159,7 @@ namespace LibraryManager.Helper
                             if (CreateFolder(filePathToCreate, out errorMsg))
                             {
                                 Log.Debug("Folder created");
+                                pathFilesCreated = true;
                                 continue;
                             }
 
@@ -178,7 +178,6 @@ namespace LibraryManager.Helper
                 }
                 else
                 {
-                    filesCreated = true;
                     foreach (string fullFilePath in fileList)
                     {
                         string[] pathParts = SplitPath(fullFilePath, sourcePath, out errorMsg);
@@ -198,6 +197,7 @@ namespace LibraryManager.Helper
                         if (CopyTo(fullFilePath, pathCopied, overrideFiles, out errorMsg))
                         {
                             Log.Debug("CopiedFileMessage: " + fullFilePath);
+                            filesCreated = true;
                             continue;
                         }
                         Log.Debug(errorMsg);
@@ -752,7 +752,7 @@ namespace LibraryManager.Helper
 
                     foreach (ProgramTarget target in targets)
                     {
-                        if (versionFolder.Contains(target.Version))
+                        if (Path.GetFileName(versionFolder).Contains(target.Version))
                         {
                             string destination = Path.Combine(baseDestinationPath, target.Version);
                             if (Directory.Exists(destination))

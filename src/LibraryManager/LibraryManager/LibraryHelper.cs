@@ -55,7 +55,10 @@ namespace LibraryManager
                     }
                 }
 
-                fileManager.SavePathInstalledFiles(pathFiles, out errorMsg);
+                if (!fileManager.SavePathInstalledFiles(pathFiles, out errorMsg))
+                {
+                    return false;
+                }
 
                 errorMsg = $"Installation completed. {numberDestinationFolder} destination were updated.";
                 return true;

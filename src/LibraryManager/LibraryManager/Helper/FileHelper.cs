@@ -364,26 +364,26 @@ namespace LibraryManager.Helper
                 return false;
             }
 
-            string destFile = Path.Combine(folderPath, this.name + this.extension);
-
-            if (this.fullFilePath == destFile)
-            {
-                errorMsg = "The source and destination are the same.";
-                LogManager.BaseLog.Log.Error(errorMsg);
-                return false;
-            }
-
-            Directory.CreateDirectory(folderPath);
-
-            if (!Directory.Exists(folderPath))
-            {
-                errorMsg = "Path not created.";
-                LogManager.BaseLog.Log.Error(errorMsg);
-                return false;
-            }
-
             try
             {
+                string destFile = Path.Combine(folderPath, this.name + this.extension);
+
+                if (this.fullFilePath == destFile)
+                {
+                    errorMsg = "The source and destination are the same.";
+                    LogManager.BaseLog.Log.Error(errorMsg);
+                    return false;
+                }
+
+                Directory.CreateDirectory(folderPath);
+
+                if (!Directory.Exists(folderPath))
+                {
+                    errorMsg = "Path not created.";
+                    LogManager.BaseLog.Log.Error(errorMsg);
+                    return false;
+                }
+
                 File.Copy(fullFilePath, destFile, overwrite);
                 LogManager.BaseLog.Log.Info($"{"File copied from: "}{fullFilePath} to {destFile}");
 
