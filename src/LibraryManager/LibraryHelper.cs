@@ -22,9 +22,9 @@ namespace LibraryManager
             {
                 FileManager fileManager = new FileManager(extractionPath);
 
-                List<ProgramTarget> progrmaTargetList = fileManager.GetProgramTarget();
+                List<ProgramTarget> programTargetList = fileManager.GetProgramTarget();
 
-                if (progrmaTargetList == null || progrmaTargetList.Count <= 0)
+                if (programTargetList == null || programTargetList.Count <= 0)
                 {
                     errorMsg = "Program target is empty.";
                     LogManager.BaseLog.Log.Fatal(errorMsg);
@@ -32,9 +32,9 @@ namespace LibraryManager
                     return false;
                 }
 
-                List<SourceDestination> sourceDestinatinPath = fileManager.GetSourceDestinationPath(progrmaTargetList, baseDestinationPath);
+                List<SourceDestination> sourceDestinationPath = fileManager.GetSourceDestinationPath(programTargetList, baseDestinationPath);
 
-                if (sourceDestinatinPath == null || sourceDestinatinPath.Count <= 0)
+                if (sourceDestinationPath == null || sourceDestinationPath.Count <= 0)
                 {
                     errorMsg = "Source and Destination path target is empty.";
                     LogManager.BaseLog.Log.Fatal(errorMsg);
@@ -43,7 +43,7 @@ namespace LibraryManager
 
                 int numberDestinationFolder = 0;
                 List<string> pathFiles = new List<string>();
-                foreach (var item in sourceDestinatinPath)
+                foreach (var item in sourceDestinationPath)
                 {
                     var filePathList = fileManager.CopyContent(item.SourcePath, item.DestinationPath, out errorMsg);
 
@@ -133,7 +133,7 @@ namespace LibraryManager
 
         public List<string> GetProgramTarget()
         {
-            List<string> progrmaTargetList = new List<string>();
+            List<string> programTargetList = new List<string>();
             try
             {
                 LogManager.BaseLog.Log.Debug($"{MethodBase.GetCurrentMethod().DeclaringType.FullName}.{MethodBase.GetCurrentMethod().Name}");
@@ -145,7 +145,7 @@ namespace LibraryManager
                 {
                     var target = string.Join(", ", new[] { item.Name, item.Version, item.description});
 
-                    progrmaTargetList.Add(target);
+                    programTargetList.Add(target);
                 }
 
 
@@ -155,7 +155,7 @@ namespace LibraryManager
                 LogManager.BaseLog.Log.Fatal("Config Programs target not foud.");
             }
 
-            return progrmaTargetList;
+            return programTargetList;
         }
     }
 }

@@ -37,24 +37,24 @@ namespace LibraryManager.Helper
 
             try
             {
-                string targePath = Path.Combine(extractionPath, targetFile);
-                if (string.IsNullOrEmpty(targePath))
+                string targetPath = Path.Combine(extractionPath, targetFile);
+                if (string.IsNullOrEmpty(targetPath))
                 {
                     Log.Fatal("Null or empty target path.");
                     return result;
                 }
-                using (StreamReader r = new StreamReader(targePath))
+                using (StreamReader r = new StreamReader(targetPath))
                 {
                     result = JsonConvert.DeserializeObject<List<ProgramTarget>>(r.ReadToEnd());
                     if (result != null && result.Count > 0)
                     {
                         Log.Info(string.Format("Found {0} elements in: {1}",
-                            result.Count, targePath));
+                            result.Count, targetPath));
                     }
                     else
                     {
                         Log.Fatal(string.Format("Zero targets: in {0}",
-                           targePath));
+                           targetPath));
                     }
                 }
             }
@@ -78,12 +78,12 @@ namespace LibraryManager.Helper
 
                 bool deepSearch = true;
                 string errorMsg = string.Empty;
-                List<string> filesINPath = GetFileList(sourcePath, deepSearch, out errorMsg);
-                if (filesINPath == null)
+                List<string> filesInPath = GetFileList(sourcePath, deepSearch, out errorMsg);
+                if (filesInPath == null)
                 {
-                    filesINPath = new List<string>();
+                    filesInPath = new List<string>();
                 }
-                return filesINPath;
+                return filesInPath;
             }
             catch (Exception ex)
             {
