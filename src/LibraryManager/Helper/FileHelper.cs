@@ -385,7 +385,7 @@ namespace LibraryManager.Helper
                 }
 
                 File.Copy(fullFilePath, destFile, overwrite);
-                LogManager.BaseLog.Log.Info($"{"File copied from: "}{fullFilePath} to {destFile}");
+                LogManager.BaseLog.Log.Info($"File copied from: {fullFilePath} to {destFile}");
 
                 return true;
             }
